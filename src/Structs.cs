@@ -11,13 +11,6 @@ public struct NotebookLine
 }
 
 [System.Serializable]
-public struct FoundItem
-{
-    public StoryFlag Condition;
-    public Sprite Image;
-}
-
-[System.Serializable]
 public struct ConditionalDialogue
 {
     public StoryFlag Flag;
