@@ -343,13 +343,13 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject gameObject)
             {
-                foreach (var component in gameObject.components.ToList()) Kill(component);
+                foreach (var part in gameObject.components.ToList()) Kill(part);
                 foreach (var child in gameObject.transform.children.ToList()) Kill(child.gameObject);
                 gameObject.transform.parent = null;
                 objects.Remove(gameObject);
             }
             obj.destroyed = true;
-            if (obj is Component component2) component2.gameObject.components.Remove(component2);
+            if (obj is Component component) component.gameObject.components.Remove(component);
             (obj as Behaviour)?.Refresh();
         }
 
