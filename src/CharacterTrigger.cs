@@ -62,7 +62,10 @@ public class CharacterTrigger : MonoBehaviour
         // the notebook's Q lock before listeners run.
         if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.Keypad5))
         {
-            MyCharacterController.instance.ignoreOnlyLeftRightInput = false;
+            if (MyCharacterController.instance)
+            {
+                MyCharacterController.instance.ignoreOnlyLeftRightInput = false;
+            }
             NotebookUI.Instance.qDisabled = false;
             if (TextIntro.instance)
             {

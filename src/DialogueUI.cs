@@ -97,10 +97,10 @@ public class DialogueUI : MonoBehaviour
             yield return typewriterEffect.Run(line.Text, mainText);
 
             // don't wait after the last line if choices follow
-            if (i == dialogueBlock.Lines.Length - 1 && dialogueBlock.HasChoices) { break; }
+            if (i == dialogueBlock.Lines.Length - 1 && dialogueBlock.HasAvailableChoices()) { break; }
 
             // wait for user to click or press space
-            yield return new WaitUntil(() => !NotebookUI.Instance.IsOpen && (Input.GetKeyDown(KeyCode.Mouse0) || Input.GetKey(KeyCode.Space)));
+            yield return new WaitUntil(() => !NotebookUI.Instance.IsOpen && (Input.GetKeyDown(KeyCode.Mouse0) || Input.GetKeyDown(KeyCode.Space)));
         }
 
         if (dialogueBlock.PlayWalkingAfterEnd)

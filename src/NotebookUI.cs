@@ -181,9 +181,10 @@ public class NotebookUI : MonoBehaviour
 
     void OpenNotebook()
     {
-        // Rebuilt on each open so new pages appear; currentPage is kept, so a shorter list may
-        // change what that index shows.
+        // Rebuilt on each open so new pages appear; currentPage is kept within the new list, so a
+        // changed list may change what that index shows.
         this.currentlyAvailablePages = GetAvailablePages();
+        currentPage = Mathf.Clamp(currentPage, 0, currentlyAvailablePages.Length - 1);
         ShowPage(currentPage);
 
         notebookOverlay.SetActive(true);

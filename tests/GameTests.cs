@@ -300,6 +300,10 @@ public class GameTests
         Assert.DoesNotContain("coin", screen);
         Assert.Contains("front cover  [front cover]\n", Play("a", "a", "a"));
         Assert.DoesNotContain("notebook overlay", Play("q"));
+
+        Play("q", "d", "d", "d", "d", "q");
+        ProgressionFlags.Instance.SetFlag(StoryFlag.TALKED_LADY_Initial, false);
+        Assert.Contains("back cover  [back cover]\n", Play("q"));
     }
 
     [Fact]
