@@ -4,7 +4,7 @@ public class MyCharacterController : MonoBehaviour
 {
     public Animator m_animator;
     public Transform m_animationTR;
-    Rigidbody2D m_rigigBody;
+    Rigidbody2D m_rigidBody;
     public bool ignoreInput;
     public bool ignoreOnlyLeftRightInput;
 
@@ -18,8 +18,8 @@ public class MyCharacterController : MonoBehaviour
     void Start()
     {
         instance = this;
-        m_rigigBody = GetComponent<Rigidbody2D>();
-        // circleBody is fetched with the same call as m_rigigBody, so both names refer to the same
+        m_rigidBody = GetComponent<Rigidbody2D>();
+        // circleBody is fetched with the same call as m_rigidBody, so both names refer to the same
         // Rigidbody2D; the constraint and velocity writes in Move and Stop therefore land on one
         // body.
         circleBody = GetComponent<Rigidbody2D>();
@@ -70,25 +70,25 @@ public class MyCharacterController : MonoBehaviour
         m_animationTR.localScale = new Vector3(dir > 0 ? 1 : -1, 1, 1);
 
         m_animator.SetBool("walk", true);
-        m_rigigBody.velocity = new Vector2(dir * speed, 0);
+        m_rigidBody.velocity = new Vector2(dir * speed, 0);
 
         circleBody.constraints = RigidbodyConstraints2D.None;
-        m_rigigBody.constraints = RigidbodyConstraints2D.FreezeRotation;
-        m_rigigBody.drag = 0;
+        m_rigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;
+        m_rigidBody.drag = 0;
     }
 
     public void Stop()
     {
         m_animator.SetBool("walk", false);
-        m_rigigBody.velocity = Vector3.zero;
+        m_rigidBody.velocity = Vector3.zero;
         circleBody.velocity = Vector3.zero;
         circleBody.angularVelocity = 0;
 
 
         circleBody.constraints = RigidbodyConstraints2D.FreezeRotation;
-        m_rigigBody.constraints = RigidbodyConstraints2D.FreezeRotation;
+        m_rigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;
 
         // High drag while stopped keeps the body from sliding on slopes; Move resets it to 0.
-        m_rigigBody.drag = 20;
+        m_rigidBody.drag = 20;
     }
 }
