@@ -21,7 +21,7 @@ public class TypewriterEffect : MonoBehaviour
 
     bool showTextVeryFast;
 
-    int ignoreVastTextFrames;
+    int ignoreFastTextFrames;
 
 	/// <summary>
 	/// Pause after sentence endings 0.6 s, after clause breaks 0.3 s.
@@ -45,7 +45,7 @@ public class TypewriterEffect : MonoBehaviour
 	{
 		// The counter starts at 20 per line, so about 20 frames pass before holding input can
 		// fast-forward; the click that advanced a line doesn't also skip the next.
-		if (ignoreVastTextFrames < 0)
+		if (ignoreFastTextFrames < 0)
 		{
 			// skip the typewriter effect
 			if (Input.GetKey(KeyCode.Space) || Input.GetMouseButton(0))
@@ -55,13 +55,13 @@ public class TypewriterEffect : MonoBehaviour
 			}
 		}
 
-		ignoreVastTextFrames--;
+		ignoreFastTextFrames--;
 	}
 
 	public Coroutine Run(string textToType, TMP_Text textLabel)
 	{
 		showTextVeryFast = false;
-        ignoreVastTextFrames = 20;
+        ignoreFastTextFrames = 20;
 		Debug.Log("showTextVeryFast false");
 
 		return StartCoroutine(TypeText(textToType, textLabel));
