@@ -152,12 +152,12 @@ public class NotebookUI : MonoBehaviour
 
         NotebookLine[] availableLines = page.GetAvailableRightLines();
 
-        string RightText = "";
+        string rightText = "";
         foreach (NotebookLine line in availableLines)
         {
-            RightText += '-' + line.Text + '\n';
+            rightText += '-' + line.Text + '\n';
         }
-        rightSideText.SetText(RightText);
+        rightSideText.SetText(rightText);
 
         NotebookLine[] availableLeftLines = page.GetAvailableLeftLines();
 

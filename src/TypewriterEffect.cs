@@ -110,11 +110,11 @@ public class TypewriterEffect : MonoBehaviour
         textLabel.text = textToType;
     }
 
-    bool IsPunctuation(char Character, out float waitTime)
+    bool IsPunctuation(char character, out float waitTime)
     {
         foreach (KeyValuePair<HashSet<char>, float> punctuationCategory in punctuations)
         {
-            if (punctuationCategory.Key.Contains(Character))
+            if (punctuationCategory.Key.Contains(character))
             {
                 waitTime = punctuationCategory.Value;
                 return true;
