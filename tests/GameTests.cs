@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Plays the jobs of shared/jobs.md in the example's scene "Game", freshly loaded for each test.
+/// Plays the game in the example's scene "Game", freshly loaded for each test.
 /// </summary>
 public class GameTests
 {
