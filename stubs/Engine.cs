@@ -364,7 +364,7 @@ namespace UnityEngine
             foreach (var body in colliders.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
             {
                 var box = body.GetComponent<BoxCollider2D>();
-                Vector3 next = body.transform.position + (Vector3)(body.velocity * Time.deltaTime);
+                Vector3 next = body.transform.position + body.velocity * Time.deltaTime;
                 if (!colliders.Any(c => !c.isTrigger && c != box && c.Overlaps(box, next)))
                 {
                     body.transform.position = next;
